@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public abstract class LevelController : MonoBehaviour
+public abstract partial class LevelController : MonoBehaviour
 {
     public Camera LevelCamera { get; set; }
 

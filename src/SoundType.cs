@@ -14,5 +14,7 @@ public enum SoundType
     BadSound,
     BadBeap,
     EnergyCut,
-    DoneLevel
+    DoneLevel,
+    Win,
+    Lose
 }

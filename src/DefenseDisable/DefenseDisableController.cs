@@ -78,7 +78,7 @@ namespace DefenseDisable
             for (int i = 0; i < _indicators.Count; i++)
             {
                 ActionType action = actions[i];
-                if (action != ActionType.Nothing)
+                if (action != ActionType.None)
                 {
                     if (action == ActionType.Random)
                     {
