@@ -25,7 +25,7 @@ public class SampleLevelConroller : LevelController
         onStart?.Invoke();
         // Pressing this button ends the level as a loss.
         dontClickButton.onMouseDown.AddListener(ClickedButton);
-        StartCoroutine(TimerToEnd(false));
+        StartCoroutine(TimerToEnd(true));
     }
     
     public override void FinishLevel(bool result)

@@ -50,8 +50,7 @@ namespace DefenseDisable
 
         public override void StartLevel()
         {
-            // TimerToEnd(true) makes running out the clock count as a win.
-            timer = StartCoroutine(TimerToEnd(true));
+            timer = StartCoroutine(TimerToEnd(false));
             onStart?.Invoke();
         }
 

@@ -368,7 +368,11 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var rect = source.transform as RectTransform;
+            var go = rect != null ? new GameObject(source.name, typeof(RectTransform)) : new GameObject(source.name);
+            go.tag = source.tag;
+            go.layer = source.layer;
+            if (rect != null) ((RectTransform)go.transform).sizeDelta = rect.sizeDelta;
             go.activeSelfValue = source.activeSelfValue;
             map[source] = go;
             map[source.transform] = go.transform;
@@ -693,6 +697,7 @@ namespace UnityEngine
         }
 
         internal static IReadOnlyList<SceneData> LoadedScenes => loadedScenes;
+        internal static int RegisteredScenes => registry.Count;
         internal static SceneData ActiveScene => activeScene;
     }
 }

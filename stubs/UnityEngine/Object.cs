@@ -70,6 +70,17 @@ namespace UnityEngine
             }
             return null;
         }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (Component c in Engine.ComponentsSnapshot())
+            {
+                if (c is T t && !c.N.destroyed && c.gameObject.activeInHierarchy && Engine.Live(c.gameObject))
+                    found.Add(t);
+            }
+            return found.ToArray();
+        }
     }
 
     public sealed class GameObject : Object

@@ -49,6 +49,7 @@ namespace UnityEngine
         }
 
         public Shader shader { get; }
+        public bool HasColor(string name) => colors.ContainsKey(name);
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
     }

@@ -28,6 +28,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static int sceneCount => Engine.LoadedScenes.Count;
+        public static int sceneCountInBuildSettings => Engine.RegisteredScenes;
         public static Scene GetSceneAt(int index) => new Scene(Engine.LoadedScenes[index]);
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
 

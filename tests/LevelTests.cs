@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LevelTests : EngineTest
+    {
+        public static IEnumerable<object[]> Outcomes() =>
+            Play.Win.Keys.SelectMany(level => new[] { new object[] { level, true }, new object[] { level, false } });
+
+        [Theory]
+        [MemberData(nameof(Outcomes))]
+        public void LevelIsWonAndLostThroughLevelOption(string level, bool win)
+        {
+            using var d = new Driver(prefsFile, "--level", level, "--seed", "5");
+            d.Do("wait 0.1");
+            (win ? Play.Win : Play.Lose)[level](d);
+
+            Assert.True(d.WaitFor(() => d.Output.Contains("level finished:"), 125));
+            Assert.Equal($"level finished: {win}", Regex.Match(d.Output, "level finished: \\w+").Value);
+        }
+
+        [Theory]
+        [MemberData(nameof(Outcomes))]
+        public void LevelIsWonAndLostInASession(string level, bool win)
+        {
+            for (int seed = 1; ; seed++)
+            {
+                using var d = new Driver(prefsFile, "--seed", seed.ToString());
+                string[] queue = Session.Hack(d);
+                if (!queue.Contains(level)) continue;
+                if (queue[0] != level) Session.WinAndGoOn(d, queue[0]);
+                (win ? Play.Win : Play.Lose)[level](d);
+
+                bool first = queue[0] == level;
+                Assert.True(d.WaitFor(() => Driver.Find("Map") != null || first && Driver.Find("Next") != null, 40));
+                if (first && win) Assert.NotNull(Driver.Find("Next"));
+                else Assert.Equal(win ? "Access Root Granted" : "Access Root Denied", Driver.Text("FinalText"));
+                return;
+            }
+        }
+    }
+}
