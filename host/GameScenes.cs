@@ -35,6 +35,7 @@ namespace Host
         public GameScenes()
         {
             AddClickLevels();
+            AddMotionLevels();
             foreach (Level level in levels)
             {
                 config.levels.Add(new LevelConfig.Model

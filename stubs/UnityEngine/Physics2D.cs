@@ -141,6 +141,8 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Colliders();
+            Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
+            bool[] bodies = colliders.ConvertAll(c => c.attachedRigidbody != null).ToArray();
             var touching = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -148,8 +150,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
-                    if (!Overlap(a.bounds, b.bounds)) continue;
+                    if (!(bodies[i] || bodies[j]) || !Overlap(bounds[i], bounds[j]) || ReferenceEquals(a.gameObject, b.gameObject)) continue;
                     touching.Add((a, b));
                     if (!contacts.Contains((a, b))) entered.Add((a, b));
                 }
