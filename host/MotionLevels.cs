@@ -11,6 +11,7 @@ using AvoidFireWall;
 using AvoidProjectiles;
 using BackWormShooter;
 using MiniGameTools;
+using StealPasswordPackage;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Tilemaps;
@@ -33,6 +34,7 @@ namespace Host
             AddLevel("ZipShaker", "zip", "Shake the archive until enough files fall out", 150, 10f, ZipShaker);
             AddLevel("HideAndHack", "hide", "Hold the virus while the scanner passes over it", 150, 10f, HideAndHack);
             AddLevel("NetClearing", "net", "Cut every link but the green user's", 200, 15f, NetClearing);
+            AddLevel("StealPasswordPackage", "steal", "Drag the green password package into the basket", 150, 20f, StealPasswordPackage);
         }
 
         private static GameObject Tagged(GameObject go, string tag)
@@ -273,6 +275,20 @@ namespace Host
                 .Set("_userPrefab", user.GetComponent<Assets.Minigames.NetClearing.Scripts.User>())
                 .Set("_lineRenderer", Build.Obj("CutLine", level.transform).Add<LineRenderer>())
                 .Set("_collider", touch.Add<BoxCollider2D>()).Set("_mouseTouch", touch.Add<MouseTouch>());
+        }
+
+        private static void StealPasswordPackage()
+        {
+            GameObject level = Build.Obj("StealPasswordPackage");
+            GameObject package = Build.Prefab("Package");
+            package.Box(1f, 0.7f);
+            package.Add<Package>().Set("spriteRenderer", package.Sprite(1f, 0.7f, Color.white)).Set("correctColor", Color.green)
+                .Set("_dragNDrop", package.Add<DragDrop>());
+            level.Add<StealPasswordPackageController>().Set("placeholder", Placeholder(level)).Set("_packagePrefab", package.GetComponent<Package>())
+                .Set("_startPoint", Build.Obj("StartPoint", level.transform, -8f, 2f).transform)
+                .Set("_endPoint", Build.Obj("EndPoint", level.transform, 8f, 2f).transform)
+                .Set("_basket", Build.Obj("Basket", level.transform, 0f, -3f).Sprite(3f, 2f, new Color(0.2f, 0.2f, 0.2f)))
+                .Set("_packagesCount", 6).Set("_speed", 2f).Set("_sendCooldown", 1.5f);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -40,6 +41,20 @@ namespace Game.Tests
                 else Assert.Equal(win ? "Access Root Granted" : "Access Root Denied", Driver.Text("FinalText"));
                 return;
             }
+        }
+
+        [Fact]
+        public void AWrongPackageDroppedInTheBasketDoesNothing()
+        {
+            using var d = new Driver(prefsFile, "--level", "StealPasswordPackage", "--seed", "2");
+            d.Do("wait 1");
+            GameObject wrong = Play.Package(correct: false);
+            Play.DragToBasket(d, wrong);
+            Vector2 dropped = wrong.transform.position;
+            d.Do("wait 0.5");
+
+            Assert.DoesNotContain("level finished", d.Output);
+            Assert.True(Vector2.Distance(dropped, wrong.transform.position) > 0.9f);
         }
     }
 }

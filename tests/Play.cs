@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using DefenseDisable;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -69,6 +70,11 @@ namespace Game.Tests
                 d.Do("up");
             },
             ["NetClearing"] = d => CutLinks(d, necessary: false),
+            ["StealPasswordPackage"] = d =>
+            {
+                Assert.True(d.WaitFor(() => Package(correct: true) != null, 15));
+                DragToBasket(d, Package(correct: true));
+            },
         };
 
         public static readonly Dictionary<string, Action<Driver>> Lose = new Dictionary<string, Action<Driver>>
@@ -92,7 +98,15 @@ namespace Game.Tests
             ["ZipShaker"] = d => { },
             ["HideAndHack"] = d => { },
             ["NetClearing"] = d => CutLinks(d, necessary: true),
+            ["StealPasswordPackage"] = d => { },
         };
+
+        /// <summary>A package on its way, the green (marked) one or another.</summary>
+        public static GameObject Package(bool correct) => Driver.Objects().FirstOrDefault(go => go.name == "Package(Clone)"
+            && (go.GetComponent<SpriteRenderer>().color == Color.green) == correct && go.transform.position.x > -7f);
+
+        public static void DragToBasket(Driver d, GameObject package) =>
+            d.Do(Mouse("down", package.transform.position), Mouse("move", Driver.At("Basket")), "up");
 
         /// <summary>The level has finished: --level printed it, or the session's GameController destroyed it.</summary>
         private static bool Over(Driver d) => UnityEngine.Object.FindObjectOfType<LevelController>() == null || d.Output.Contains("level finished");
