@@ -85,9 +85,7 @@ namespace DefenseDisable
                         // 1, 2 or 3.
                         action = (ActionType)UnityEngine.Random.Range(1, 4);
                     }
-                    // This tests the original entry rather than the rolled one, so a Random that
-                    // rolls Reverse falls through to the else branch and turns the indicator off.
-                    if (actions[i] == ActionType.Reverse)
+                    if (action == ActionType.Reverse)
                     {
                         _indicators[i].ChangeIndicator(!_indicators[i].IsActive);
                     }

@@ -81,10 +81,10 @@ namespace VirusDefense
         private Vector3 CreateSpawnPosition()
         {
             List<Vector2> sides = new List<Vector2>(){Vector2.up, Vector2.down, Vector2.left, Vector2.right};
-            // _previousSpawnSide is never updated here, so it stays zero and nothing is removed.
             sides.Remove(_previousSpawnSide);
 
             var selectedSide = sides[UnityEngine.Random.Range(0, sides.Count)];
+            _previousSpawnSide = selectedSide;
             // Places the point on the chosen screen edge, at a random spot along it.
             int spawnPositionX = selectedSide == Vector2.right ? _camera.pixelWidth : 
                 selectedSide == Vector2.left ? 0 : UnityEngine.Random.Range(0, _camera.pixelWidth);

@@ -21,7 +21,7 @@ namespace VirusDefense
             _virusDefenseController = virusDefenseController;
             // A new material per enemy so each color change does not alter the shared asset.
             var newMaterial = new Material(material);
-            newMaterial.SetColor("_ColorOverlap", color);
+            newMaterial.SetColor("_ColorOverlay", color);
             _spriteRenderer.material = newMaterial;
             _target = target;
             _speed = speed;
