@@ -41,7 +41,7 @@ namespace Game.Tests
                     foreach (GameObject enemy in Driver.Objects().Where(go => go.name == "Enemy(Clone)" && seen.Add(go)).ToList())
                     {
                         Vector2 at = enemy.transform.position;
-                        sides.Add(Mathf.Abs(at.x) > 9.5f ? new Vector2(Mathf.Sign(at.x), 0f) : new Vector2(0f, Mathf.Sign(at.y)));
+                        sides.Add(Mathf.Abs(at.x) > 9.5f ? new Vector2(System.Math.Sign(at.x), 0f) : new Vector2(0f, System.Math.Sign(at.y)));
                         Assert.Equal(Color.red, enemy.GetComponent<SpriteRenderer>().material.GetColor("_ColorOverlay"));
                     }
                 }

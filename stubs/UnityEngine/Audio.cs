@@ -26,7 +26,6 @@ namespace UnityEngine
         public bool isPlaying => m_Clip != null && Engine.unscaledTime < playedAt + m_Clip.length;
 
         public void Play() => playedAt = Engine.unscaledTime;
-        public void Stop() => playedAt = double.NegativeInfinity;
     }
 }
 

@@ -49,8 +49,6 @@ namespace UnityEngine
 
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.deltaTime;
         public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-        public static float time => (float)Engine.time;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static float fixedDeltaTime => 0.02f;
 
         public static float timeScale
@@ -69,7 +67,6 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition => Engine.mousePosition;
-        public static bool GetMouseButton(int button) => button == 0 && Engine.mousePressed;
         public static bool GetMouseButtonDown(int button) => button == 0 && Engine.MouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && Engine.MouseUp;
     }

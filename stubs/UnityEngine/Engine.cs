@@ -57,6 +57,7 @@ namespace UnityEngine
             new Dictionary<(Animator, string), List<(float, Action)>>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static int hold;
+        private static bool destroyedSome;
         private static double fixedTimeLeft;
 
         internal static int frameCount;
@@ -291,6 +292,8 @@ namespace UnityEngine
                 if (obj is GameObject go) DestroyNow(go);
                 else if (obj is Component c && !(c is Transform)) DestroyNow(c);
             }
+            if (destroyedSome) components.RemoveAll(c => c.N.destroyed);
+            destroyedSome = false;
         }
 
         private static void DestroyNow(GameObject go)
@@ -304,6 +307,7 @@ namespace UnityEngine
 
         private static void MarkDestroyed(GameObject go)
         {
+            destroyedSome = true;
             go.N.destroyed = true;
             foreach (Component c in go.components) c.N.destroyed = true;
             coroutines.ForEach(co => { if (co.owner.gameObject == go || co.owner.N.destroyed) co.done = true; });
@@ -321,6 +325,7 @@ namespace UnityEngine
             }
             c.gameObject.components.Remove(c);
             c.N.destroyed = true;
+            destroyedSome = true;
             coroutines.ForEach(co => { if (ReferenceEquals(co.owner, c)) co.done = true; });
             timed.RemoveAll(t => ReferenceEquals(t.behaviour, c));
         }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         private readonly List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate listener) => listeners.Add(listener);
-        protected void Remove(Delegate listener) => listeners.Remove(listener);
         protected Delegate[] Listeners => listeners.ToArray();
         public void RemoveAllListeners() => listeners.Clear();
     }
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -35,7 +33,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -47,7 +44,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {

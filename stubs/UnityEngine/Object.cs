@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     internal sealed class Native
     {
-        public long id;
         public string name = "";
         public bool destroyed;
         public GameObject gameObject;
@@ -21,14 +20,8 @@ namespace UnityEngine
     public class Object
     {
         private static readonly ConditionalWeakTable<Object, Native> natives = new ConditionalWeakTable<Object, Native>();
-        private static long lastId;
 
-        protected Object()
-        {
-            natives.Add(this, new Native { id = ++lastId });
-        }
-
-        internal Native N => natives.TryGetValue(this, out Native n) ? n : natives.GetValue(this, _ => new Native { id = ++lastId });
+        internal Native N => natives.GetValue(this, _ => new Native());
 
         public string name
         {
@@ -53,11 +46,8 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
             Engine.Instantiate(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Engine.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             Engine.Instantiate(original, parent, true, position, rotation);
 
@@ -89,8 +79,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal Engine.SceneData sceneData;
         internal bool prefab;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -171,7 +159,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);

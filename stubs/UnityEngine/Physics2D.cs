@@ -11,19 +11,12 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         [SerializeField] private float m_Mass = 1f;
 
-        public float mass
-        {
-            get => m_Mass;
-            set => m_Mass = value;
-        }
-
         public void AddForce(Vector2 force) => velocity += force / m_Mass * Time.fixedDeltaTime;
     }
 
     public abstract class Collider2D : Behaviour
     {
         [SerializeField] private bool m_IsTrigger;
-        [SerializeField] private Vector2 m_Offset;
 
         public bool isTrigger
         {
@@ -31,15 +24,9 @@ namespace UnityEngine
             set => m_IsTrigger = value;
         }
 
-        public Vector2 offset
-        {
-            get => m_Offset;
-            set => m_Offset = value;
-        }
+        internal Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
-
-        public Bounds bounds => new Bounds(transform.position + Vector3.Scale(m_Offset, transform.lossyScale), Extents() * 2f);
+        public Bounds bounds => new Bounds(transform.position, Extents() * 2f);
 
         internal abstract Vector3 Extents();
 
@@ -102,7 +89,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
 
@@ -110,8 +96,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -195,7 +179,7 @@ namespace UnityEngine
                 if (SegmentEnters(c.bounds, origin, direction, distance, out float enter) && enter < nearest)
                 {
                     nearest = enter;
-                    hit = new RaycastHit2D { collider = c, point = origin + direction * enter, distance = enter };
+                    hit = new RaycastHit2D { collider = c };
                 }
             }
             return hit;

@@ -7,14 +7,7 @@ namespace UnityEngine
 {
     public sealed class Texture2D : Object
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-        public int height { get; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class Sprite : Object
@@ -66,7 +59,6 @@ namespace UnityEngine
         }
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public bool isVisible => visible;
 
         internal virtual bool Drawn => false;
 
@@ -136,30 +128,17 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private Color m_Color = Color.white;
 
         public string text
         {
             get => m_Text;
             set => m_Text = value;
         }
-
-        public Color color
-        {
-            get => m_Color;
-            set => m_Color = value;
-        }
     }
 
     public sealed class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
-
-        public float orthographicSize
-        {
-            get => m_OrthographicSize;
-            set => m_OrthographicSize = value;
-        }
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;

@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(Engine.SceneData data) { this.data = data; }
 
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
-        public bool isLoaded => data != null && data.loaded;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.ToArray();
 
         public static bool operator ==(Scene a, Scene b) => ReferenceEquals(a.data, b.data);
@@ -53,7 +51,5 @@ namespace UnityEngine.SceneManagement
             Engine.QueueLoad(-1, sceneName, mode);
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Engine.QueueUnload(ByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Engine.QueueUnload(GetSceneByBuildIndex(sceneBuildIndex).data);
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Engine.QueueUnload(scene.data);
     }
 }

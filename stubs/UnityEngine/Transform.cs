@@ -22,7 +22,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
 
         public Vector3 position
@@ -60,8 +59,6 @@ namespace UnityEngine
         }
 
         private static float Divide(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

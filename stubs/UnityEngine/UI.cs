@@ -18,14 +18,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
 
         public float fillAmount
         {
@@ -60,12 +53,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set { m_MinValue = value; this.value = m_Value; }
-        }
 
         public float maxValue
         {
