@@ -34,7 +34,10 @@ namespace Game.Tests
             return this;
         }
 
-        public Driver Click(Vector2 at) => Do(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", at.x, at.y));
+        /// <summary>A mouse command at a world point: click, down or move.</summary>
+        public static string Mouse(string command, Vector2 at) => string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", command, at.x, at.y);
+
+        public Driver Click(Vector2 at) => Do(Mouse("click", at));
         public Driver Click(string name) => Click(At(name));
 
         /// <summary>The objects of the loaded scenes, active ones only unless asked.</summary>

@@ -111,7 +111,7 @@ namespace Game.Tests
         /// <summary>The level has finished: --level printed it, or the session's GameController destroyed it.</summary>
         private static bool Over(Driver d) => UnityEngine.Object.FindObjectOfType<LevelController>() == null || d.Output.Contains("level finished");
 
-        private static string Mouse(string command, Vector2 at) => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", command, at.x, at.y);
+        private static string Mouse(string command, Vector2 at) => Driver.Mouse(command, at);
 
         private static void Swipe(Driver d, Vector2 from, Vector2 direction) =>
             d.Do(Mouse("down", from), Mouse("move", from + direction.normalized * 1.5f), "up");

@@ -177,11 +177,9 @@ namespace UnityEngine
 
         // ---- objects ----
 
-        internal static List<Component> ComponentsSnapshot() => new List<Component>(components);
-
         internal static IEnumerable<T> Alive<T>() where T : Component
         {
-            foreach (Component c in ComponentsSnapshot())
+            foreach (Component c in components.ToArray())
                 if (c is T t && !c.N.destroyed && c.gameObject.activeInHierarchy && Live(c.gameObject)) yield return t;
         }
 
@@ -225,11 +223,21 @@ namespace UnityEngine
                 mb.N.awake = true;
                 Send(mb, "Awake", null);
             }
-            if (mb.N.enabled && !mb.N.enableSent && !mb.N.destroyed && mb.gameObject.activeInHierarchy)
-            {
-                mb.N.enableSent = true;
-                Send(mb, "OnEnable", null);
-            }
+            if (mb.N.enabled && !mb.N.destroyed && mb.gameObject.activeInHierarchy) Enable(mb);
+        }
+
+        private static void Enable(MonoBehaviour mb)
+        {
+            if (mb.N.enableSent) return;
+            mb.N.enableSent = true;
+            Send(mb, "OnEnable", null);
+        }
+
+        private static void Disable(Component c)
+        {
+            if (!(c is MonoBehaviour mb) || !mb.N.enableSent) return;
+            mb.N.enableSent = false;
+            Send(mb, "OnDisable", null);
         }
 
         private static void WakeTree(GameObject go)
@@ -241,14 +249,7 @@ namespace UnityEngine
 
         private static void SleepTree(GameObject go)
         {
-            foreach (Component c in new List<Component>(go.components))
-            {
-                if (c is MonoBehaviour mb && mb.N.enableSent)
-                {
-                    mb.N.enableSent = false;
-                    Send(mb, "OnDisable", null);
-                }
-            }
+            foreach (Component c in new List<Component>(go.components)) Disable(c);
             coroutines.ForEach(co => { if (co.owner.gameObject == go) co.done = true; });
             timed.RemoveAll(t => ReferenceEquals(t.owner, go));
             foreach (Transform child in go.transform)
@@ -265,16 +266,8 @@ namespace UnityEngine
         internal static void EnabledChanged(Behaviour behaviour)
         {
             if (!(behaviour is MonoBehaviour mb) || !mb.N.awake || !mb.gameObject.activeInHierarchy || !Live(mb.gameObject)) return;
-            if (mb.N.enabled && !mb.N.enableSent)
-            {
-                mb.N.enableSent = true;
-                Send(mb, "OnEnable", null);
-            }
-            else if (!mb.N.enabled && mb.N.enableSent)
-            {
-                mb.N.enableSent = false;
-                Send(mb, "OnDisable", null);
-            }
+            if (mb.N.enabled) Enable(mb);
+            else Disable(mb);
         }
 
         internal static void Destroy(Object obj)
@@ -318,11 +311,7 @@ namespace UnityEngine
         private static void DestroyNow(Component c)
         {
             if (c.N.destroyed) return;
-            if (c is MonoBehaviour mb && mb.N.enableSent)
-            {
-                mb.N.enableSent = false;
-                Send(mb, "OnDisable", null);
-            }
+            Disable(c);
             c.gameObject.components.Remove(c);
             c.N.destroyed = true;
             destroyedSome = true;

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -51,26 +52,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             Engine.Instantiate(original, parent, true, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Component c in Engine.ComponentsSnapshot())
-            {
-                if (c is T found && !c.N.destroyed && c.gameObject.activeInHierarchy && Engine.Live(c.gameObject))
-                    return found;
-            }
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = new List<T>();
-            foreach (Component c in Engine.ComponentsSnapshot())
-            {
-                if (c is T t && !c.N.destroyed && c.gameObject.activeInHierarchy && Engine.Live(c.gameObject))
-                    found.Add(t);
-            }
-            return found.ToArray();
-        }
+        public static T FindObjectOfType<T>() where T : Object => Engine.Alive<Component>().OfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Alive<Component>().OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
