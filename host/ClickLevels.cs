@@ -137,7 +137,7 @@ namespace Host
             var lose = new List<Template>
             {
                 Template(Actions(new[] { Rnd, N, On, N }, new[] { N, N, N, N })),
-                Template(Actions(new[] { Rev, Rev, Rev, Rev }, new[] { Rev, Rev, Rev, Rev }), Actions(new[] { N, On, N, On }, new[] { N, N, N, N })),
+                Template(Actions(new[] { Rev, Rev, Rev, N }, new[] { Rev, Rev, Rev, N }), Actions(new[] { N, On, N, On }, new[] { N, N, N, N })),
             };
             level.Add<DefenseDisableController>().Set("placeholder", Placeholder(level)).Set("_switchButtons", switches)
                 .Set("_indicators", indicators).Set("_texts", texts)

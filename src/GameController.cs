@@ -61,6 +61,7 @@ public class GameController : MonoBehaviour
         currentLevel = null;
         currentLevelController = null;
         prevSceneName = "";
+        hackingTime = 0;
 
         levelsQueqe.Clear();
 

@@ -104,6 +104,30 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void EachWonSessionSavesOnlyItsOwnHackingTime()
+        {
+            using var d = new Driver(prefsFile, "--seed", "7");
+            d.Do("wait 5");
+            for (int session = 0; session < 2; session++)
+            {
+                d.Click("Device(Clone)").Do("press Hack", "wait 3");
+                string[] queue = Session.Queue(d);
+                var first = Object.FindObjectOfType<LevelController>();
+                Session.WinAndGoOn(d, queue[0]);
+                var second = Object.FindObjectOfType<LevelController>();
+                Play.Win[queue[1]](d);
+                Assert.True(d.WaitFor(() => Driver.Find("Map") != null, 40));
+
+                float Time(string scene) => d.Runner.Scenes.config.levels.First(m => m.sceneName == scene).time;
+                float own = 0f;
+                own += Time(queue[0]) - first.CurrentTime;
+                own += Time(queue[1]) - second.CurrentTime;
+                Assert.Equal(((int)own).ToString(), PlayerPrefs.GetString("UserTimes", "").Split(';')[0]);
+                d.Do("press Map", "wait 3");
+            }
+        }
+
         private static void AssertListed(string name, string system)
         {
             GameObject entry = Assert.Single(Driver.Objects(), go => go.name == "UserEntry(Clone)");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DefenseDisable;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,16 @@ namespace Game.Tests
             controller.OnSwitchButtonClick(new List<ActionType> { ActionType.Random, N, N, N });
 
             Assert.True(first.IsActive);
+        }
+
+        [Fact]
+        public void OneSwipeAcrossTheGreenAndACyanLinkGivesALossAndNothingElse()
+        {
+            using var d = new Driver(prefsFile, "--level", "NetClearing", "--seed", "2");
+            d.Do("wait 0.2", "down -0.5 0.5", "move -0.5 -0.8", "up", "wait 0.5");
+
+            Assert.Equal(2, Driver.Objects().Count(go => go.name == "NetUser(Clone)" && go.GetComponent<SpriteRenderer>().color == Color.grey));
+            Assert.Equal(new[] { "level finished: False" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
         }
 
         [Fact]

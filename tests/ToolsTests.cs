@@ -49,5 +49,19 @@ namespace Game.Tests
             Assert.False(first.activeSelf);
             Assert.Same(first, pool.GetObject());
         }
+
+        [Fact]
+        public void ARefusedSwipeLeavesTheWormLaunchable()
+        {
+            using var d = new Driver(prefsFile, "--level", "BugWormShooter", "--seed", "3");
+            d.Do("wait 0.2");
+            GameObject worm = Driver.Find("Worm(Clone)");
+            Vector2 at = worm.transform.position;
+            d.Do(Driver.Mouse("down", at), Driver.Mouse("move", at + Vector2.down * 0.9f), "up", "wait 0.2");
+            Assert.Equal(at, (Vector2)worm.transform.position);
+
+            d.Do(Driver.Mouse("down", at), Driver.Mouse("move", at + Vector2.up * 1.6f), "up", "wait 0.3");
+            Assert.True(worm.transform.position.y > at.y + 1f);
+        }
     }
 }

@@ -45,9 +45,7 @@ namespace AvoidProjectiles
             while (true)
             {
                 Vector3 direction = (_target.position - transform.position).normalized;
-                // Atan loses the quadrant, so targets to the left and right give the same angle
-                // range, and a direction with x = 0 divides by zero.
-                float angle = Mathf.Atan(direction.y / direction.x) * Mathf.Rad2Deg;
+                float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
                 transform.rotation = Quaternion.Euler(0f, 0f, 90 + angle);
                 yield return null;
             }

@@ -30,10 +30,7 @@ namespace BackWormShooter
             if (_rotateToDirection)
             {
                 Vector2 direction = _bugWormShooterController.LastSwiperDirection;
-                // Atan keeps the angle within ±90°, so left and right swipes map onto the same
-                // half-turn, and a direction with x = 0 divides by zero. The extra 180° flips the
-                // sprite for that range.
-                float angle = Mathf.Atan(direction.y / direction.x) * Mathf.Rad2Deg;
+                float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
                 transform.SetPositionAndRotation(transform.position, Quaternion.Euler(0f, 0f, 180 + angle));
             }

@@ -96,12 +96,6 @@ namespace MiniGameTools
                         _touchCursorPosition = Input.mousePosition;
                         _touchTargetPositon = _currentTarget.position;
                         _isDragStarted = true;
-                        // With _ignoreAfterFirstSwipe set, the object is ignored from the moment
-                        // it is touched, even if that touch gives no force.
-                        if (_ignoreAfterFirstSwipe)
-                        {
-                            _ignoreObjects.Add(target);
-                        }
                     }
                 }                
                 else if (_isDragStarted && Input.GetMouseButtonUp(0))
@@ -169,6 +163,11 @@ namespace MiniGameTools
                 // The target must have a Rigidbody2D or this throws.
                 _currentTarget.GetComponent<Rigidbody2D>().AddForce(hitPower * swipeDirection);
                 LastDirection = swipeDirection;
+                // With _ignoreAfterFirstSwipe set, only a swipe that gives force locks the object.
+                if (_ignoreAfterFirstSwipe)
+                {
+                    _ignoreObjects.Add(_currentTarget.gameObject);
+                }
                 _onSwipe?.Invoke();
             }
         }

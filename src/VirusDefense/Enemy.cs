@@ -31,6 +31,7 @@ namespace VirusDefense
         public void Deactivate()
         {
             StopCoroutine(_moveCoroutine);
+            _rigidBody.velocity = Vector2.zero;
         }
 
 

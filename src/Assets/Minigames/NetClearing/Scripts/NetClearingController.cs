@@ -175,8 +175,8 @@ namespace Assets.Minigames.NetClearing.Scripts
                 _lineRenderer.SetPosition(0, Vector2.zero);
                 _lineRenderer.SetPosition(1, Vector2.zero);
                 // Success needs every other link cut while the necessary one survives; with 3
-                // users that takes 2 removals.
-                if (_users.Count == 1) { FinishLevel(true); }
+                // users that takes 2 removals. A cut necessary link has already ended the level.
+                if (_canCut && _users.Count == 1) { FinishLevel(true); }
             }
         }
         private void CheckRemoveUsers()
