@@ -38,7 +38,7 @@ public class HUDController : MonoBehaviour
     [SerializeField] private TextMeshProUGUI descriptionText;
     [SerializeField] private Transform descriptionTextPosition;
     private float startFade;
-    private Vector2 startTextMovement, startTextScale;
+    private Vector3 startTextMovement, startTextScale;
 
     [SerializeField, Space(), Header("Final Window Animation")]
     private GameObject finalWindowContainer;

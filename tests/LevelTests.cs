@@ -56,5 +56,16 @@ namespace Game.Tests
             Assert.DoesNotContain("level finished", d.Output);
             Assert.True(Vector2.Distance(dropped, wrong.transform.position) > 0.9f);
         }
+
+        [Fact]
+        public void TheMarkedPackageCannotBeDroppedInTheBasketTwice()
+        {
+            using var d = new Driver(prefsFile, "--level", "StealPasswordPackage", "--seed", "1");
+            Play.Win["StealPasswordPackage"](d);
+            d.Do("wait 1");
+            Play.DragToBasket(d, Play.Package(correct: true));
+
+            Assert.Equal(new[] { "level finished: True" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
+        }
     }
 }

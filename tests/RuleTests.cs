@@ -32,9 +32,29 @@ namespace Game.Tests
         public void OneSwipeAcrossTheGreenAndACyanLinkGivesALossAndNothingElse()
         {
             using var d = new Driver(prefsFile, "--level", "NetClearing", "--seed", "2");
-            d.Do("wait 0.2", "down -0.5 0.5", "move -0.5 -0.8", "up", "wait 0.5");
+            d.Do("wait 0.2", "down 0 1.5", "move 0 -1.6", "up", "wait 0.5");
 
             Assert.Equal(2, Driver.Objects().Count(go => go.name == "NetUser(Clone)" && go.GetComponent<SpriteRenderer>().color == Color.grey));
+            Assert.Equal(new[] { "level finished: False" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
+        }
+
+        [Fact]
+        public void EveryUserSpawnsAtLeastSixUnitsFromTheWifi()
+        {
+            using var d = new Driver(prefsFile, "--level", "NetClearing", "--seed", "8");
+            d.Do("wait 0.1");
+            Vector2 wifi = Driver.At("Wifi(Clone)");
+
+            Assert.All(Driver.Objects().Where(go => go.name == "NetUser(Clone)"),
+                user => Assert.True(Vector2.Distance(user.transform.position, wifi) >= 6f));
+        }
+
+        [Fact]
+        public void VirusesReachingTheServerTogetherFinishTheLevelOnce()
+        {
+            using var d = new Driver(prefsFile, "--level", "VirusDefense", "--seed", "7");
+            d.Do("wait 14");
+
             Assert.Equal(new[] { "level finished: False" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
         }
 

@@ -77,9 +77,8 @@ namespace AvoidProjectiles
             {
                 int randomTurrelIndex = Random.Range(0, _avoidProjectilesController.Turrels.Count);
 
-                // No turret fires twice in a row. With only one turret this never advances and
-                // loops forever.
-                if (randomTurrelIndex == previousIndex)
+                // No turret fires twice in a row, unless there is only one.
+                if (randomTurrelIndex == previousIndex && _avoidProjectilesController.Turrels.Count > 1)
                     continue;
 
                 _shootsOrder.Add(randomTurrelIndex);

@@ -53,6 +53,7 @@ namespace MiniGameTools
             if (_mouseInputHandlerCoroutine != null)
             {
                 StopCoroutine(_mouseInputHandlerCoroutine);
+                _mouseInputHandlerCoroutine = null;
             }
         }
 

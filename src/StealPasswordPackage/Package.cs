@@ -70,7 +70,7 @@ namespace StealPasswordPackage
             if(isInBasket(pos))
             {
                 onBasketDrop?.Invoke();
-                _dragNDrop.enabled = true;
+                _dragNDrop.GetComponent<Collider2D>().enabled = false;
             }
         }
     }

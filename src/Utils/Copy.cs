@@ -40,11 +40,12 @@ namespace Utils
 
 		/// <summary>
 		/// DeclaredOnly plus recursion over BaseType collects private fields of base classes, which
-		/// GetFields alone would not return.
+		/// GetFields alone would not return. It stops at UnityEngine.Object, whose private fields
+		/// hold the engine object's own native handle and id.
 		/// </summary>
 		public static IEnumerable<FieldInfo> GetAllFields(System.Type t)
 		{
-			if (t == null)
+			if (t == null || t == typeof(UnityEngine.Object))
 				return Enumerable.Empty<FieldInfo>();
 			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic |
 								 BindingFlags.Static | BindingFlags.Instance |

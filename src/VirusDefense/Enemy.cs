@@ -73,6 +73,7 @@ namespace VirusDefense
         {
             if (_canDestroy)
             {
+                Destroy(_spriteRenderer.material);
                 Destroy(gameObject);
             }
         }

@@ -34,6 +34,7 @@ namespace VirusDefense
             {
                 StopCoroutine(timer);
             }
+            CancelInvoke(nameof(Lose));
             // Spawning stops and enemies freeze whatever the result.
             _enemiesSpawner.StopSpawner();
             if (result)
@@ -45,7 +46,8 @@ namespace VirusDefense
         
         public void OnEnemyCollide()
         {
-            // Losing is delayed by _delayBeforeLose; each collision schedules another call.
+            // Losing is delayed by _delayBeforeLose; each collision schedules another call, and
+            // FinishLevel cancels those still pending.
             Invoke(nameof(Lose), _delayBeforeLose);
         }
 

@@ -592,6 +592,9 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour mb, string method, float delay, float repeat) =>
             timed.Add(new Timed { owner = mb.gameObject, behaviour = mb, method = method, due = time + delay, repeat = repeat });
 
+        internal static void CancelInvoke(MonoBehaviour mb, string method) =>
+            timed.RemoveAll(t => ReferenceEquals(t.behaviour, mb) && t.method == method);
+
         internal static void TriggerFired(Animator animator, string trigger)
         {
             if (!animationEvents.TryGetValue((animator, trigger), out var list)) return;

@@ -67,8 +67,6 @@ namespace Assets.Minigames.FindTheRoot.Scripts
 
             float elapsedTime = 0;
 
-            // Ends one frame short of t = 1 and never snaps to the target, so the folder can stop
-            // slightly before its slot.
             while (elapsedTime < time)
             {
                 _transform.position = Vector2.Lerp(startPosition, finalPosition, (elapsedTime / time));
@@ -77,6 +75,7 @@ namespace Assets.Minigames.FindTheRoot.Scripts
 
                 yield return null;
             }
+            _transform.position = finalPosition;
         }
         private IEnumerator SmoothShowFolder(float time)
         {

@@ -117,13 +117,11 @@ namespace Assets.Minigames.NetClearing.Scripts
         }
         private void SpawnUsers()
         {
-            // This point only steers user placement; the wifi object itself is spawned at the
-            // origin and lines end at its real position.
             Vector2 wifiPos = new Vector2(
                 UnityEngine.Random.Range(_spawnBounds.min.x, _spawnBounds.max.x),
                 UnityEngine.Random.Range(_spawnBounds.min.y, _spawnBounds.max.y)
             );
-            Transform wifi = Instantiate(_wifiPrefab, Vector2.zero, Quaternion.identity, placeholder);
+            Transform wifi = Instantiate(_wifiPrefab, wifiPos, Quaternion.identity, placeholder);
             // Exactly one user per round is the necessary one, chosen uniformly from 0 to
             // _usersCount - 1.
             int necessaryInd = UnityEngine.Random.Range(0, _usersCount);

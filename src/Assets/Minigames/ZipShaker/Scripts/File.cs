@@ -18,9 +18,9 @@ namespace Assets.Minigames.ZipShaker.Scripts
             Sound.SoundManager.Instance.MakeSound(SoundType.BounceClick);
             _nameText.text = name;
             _moveDuration = 1.5f;
-            // DOMove targets an absolute world position, so the direction vector is used here as a
-            // point rather than an offset from the archive.
-            transform.DOMove(direction, _moveDuration);
+            // DOMove targets an absolute world position, so the direction is added to where the
+            // file starts.
+            transform.DOMove((Vector2)transform.position + direction, _moveDuration);
         }
     }
 }

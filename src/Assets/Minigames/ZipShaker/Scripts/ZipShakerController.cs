@@ -130,8 +130,7 @@ namespace Assets.Minigames.ZipShaker.Scripts
             string fileName = _fileNames[Random.Range(0, _fileNames.Length)] + "." +
                 _fileExtentions[Random.Range(0, _fileExtentions.Length)];
             File newFile = Instantiate(_filePref, _zipArchive.position, Quaternion.identity, placeholder);
-            // The move target is the last sample delta, and it is passed to DOMove as a world
-            // position.
+            // The file moves from the archive by the last sample delta.
             newFile.Init(fileName, _currentPosition - _previousPosition);
             // Progress resets fully, so any overshoot beyond the threshold is lost.
             _spawnProgress = 0;
