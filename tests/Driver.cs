@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Host;
 using TMPro;
 using UnityEngine;
@@ -25,6 +26,8 @@ namespace Game.Tests
 
         public Runner Runner { get; }
         public string Output => output.ToString();
+        /// <summary>Each "level finished: X" line that --level printed, in order.</summary>
+        public string[] Finished => Regex.Matches(Output, "level finished: \\w+").Select(m => m.Value).ToArray();
         public bool Running { get; private set; } = true;
 
         public Driver Do(params string[] commands)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -20,7 +19,7 @@ namespace Game.Tests
             (win ? Play.Win : Play.Lose)[level](d);
 
             Assert.True(d.WaitFor(() => d.Output.Contains("level finished:"), 125));
-            Assert.Equal($"level finished: {win}", Regex.Match(d.Output, "level finished: \\w+").Value);
+            Assert.Equal($"level finished: {win}", d.Finished[0]);
         }
 
         [Theory]
@@ -65,7 +64,7 @@ namespace Game.Tests
             d.Do("wait 1");
             Play.DragToBasket(d, Play.Package(correct: true));
 
-            Assert.Equal(new[] { "level finished: True" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
+            Assert.Equal(new[] { "level finished: True" }, d.Finished);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using DefenseDisable;
 using UnityEngine;
 using Xunit;
@@ -35,7 +34,7 @@ namespace Game.Tests
             d.Do("wait 0.2", "down 0 1.5", "move 0 -1.6", "up", "wait 0.5");
 
             Assert.Equal(2, Driver.Objects().Count(go => go.name == "NetUser(Clone)" && go.GetComponent<SpriteRenderer>().color == Color.grey));
-            Assert.Equal(new[] { "level finished: False" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
+            Assert.Equal(new[] { "level finished: False" }, d.Finished);
         }
 
         [Fact]
@@ -55,7 +54,7 @@ namespace Game.Tests
             using var d = new Driver(prefsFile, "--level", "VirusDefense", "--seed", "7");
             d.Do("wait 14");
 
-            Assert.Equal(new[] { "level finished: False" }, Regex.Matches(d.Output, "level finished: \\w+").Select(m => m.Value));
+            Assert.Equal(new[] { "level finished: False" }, d.Finished);
         }
 
         [Fact]
