@@ -149,8 +149,7 @@ public class GameController : MonoBehaviour
     {
         // Called after the current level is dequeued. With levelsAmount 2, clearing the first
         // level leaves 1 queued, giving 0.5; clearing the last gives 1.
-        float percentProgression = 1 - (float) levelsQueqe.Count / levelsAmount;
-        return percentProgression;
+        return 1 - (float) levelsQueqe.Count / levelsAmount;
     }
 
     public bool TryLoadNextLevel() 
@@ -316,7 +315,6 @@ public class GameController : MonoBehaviour
         }
 
         List<UserInfo> users = new List<UserInfo>();
-        var usersAmount = PlayerPrefs.GetString("UserNames", "").Split(";").Length;
         List<string> userNames = PlayerPrefs.GetString("UserNames", "").Split(";").ToList<string>();
         List<string> userSystems = PlayerPrefs.GetString("UserSystems", "").Split(";").ToList<string>();
         List<string> userTimes = PlayerPrefs.GetString("UserTimes", "").Split(";").ToList<string>();

@@ -243,7 +243,7 @@ public class HUDController : MonoBehaviour
     public void ShowFinalWindow(bool result)
     {
         ResetFinalWindow();
-        finalText.text = result ? $"Access Root Granted" : $"Access Root Denied";
+        finalText.text = result ? "Access Root Granted" : "Access Root Denied";
         SoundManager.Instance.MakeSound(result ? SoundType.Win : SoundType.Lose);
         StartCoroutine(MakeFinalAnimation(result ? winColor : loseColor));
     }

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using TMPro;
 using UnityEngine.Events;
-using UnityEngine.Events;
 
 /// <summary>
 /// Shows the running level score with a count-up animation and, on request, compares it with the

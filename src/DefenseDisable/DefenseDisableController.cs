@@ -91,7 +91,7 @@ namespace DefenseDisable
                     }
                     else
                     {
-                        _indicators[i].ChangeIndicator(action == ActionType.Activate ? true : false);
+                        _indicators[i].ChangeIndicator(action == ActionType.Activate);
                     }
                 }
             }

@@ -51,13 +51,12 @@ namespace Map
                 points = parentEdge.points.Where((p, i) => (i + 1) % 2 == 0).Shuffle().ToList();
             }
 
-            var parent = transform;
             var targetLocalScale = parentEdge.transform.localScale.x;
             for (int i = 0; i < usersCount; i++)
             {
                 // Edge points are local, so they are scaled by the edge's x scale, and the scale
                 // is undone on the child to keep its size.
-                var obj = Instantiate(userPrefab, (Vector3)((targetLocalScale * points[i])), Quaternion.identity, usersContainer);
+                var obj = Instantiate(userPrefab, targetLocalScale * points[i], Quaternion.identity, usersContainer);
                 obj.transform.localScale = Vector2.one * (1 / targetLocalScale);
                 var randomNameIndex = UnityEngine.Random.Range(0, names.Count);
                 var user = obj.GetComponent<User>();

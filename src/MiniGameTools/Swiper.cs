@@ -177,7 +177,7 @@ namespace MiniGameTools
         {
             // Power scales with distance and is capped at the max, e.g. min 2, max 10, distance
             // 0.5 of 1 max gives 2 + 0.5 * 8 = 6.
-            float powerPercent = (float)swipeDistance / (float)_maxSwapDistance;
+            float powerPercent = swipeDistance / _maxSwapDistance;
             powerPercent = powerPercent > 1 ? 1 : powerPercent;
             return _minHitPower + powerPercent * (_maxHitPower - _minHitPower);
         }

@@ -30,7 +30,7 @@ namespace Utils
 			foreach (var pinfo in pinfos)
 			{
 				// The name property is skipped so the destination object keeps its own name.
-				if (pinfo.CanWrite && pinfo.CanWrite && pinfo.Name != "name")
+				if (pinfo.CanWrite && pinfo.Name != "name")
 				{
 					pinfo.SetValue(copy, pinfo.GetValue(original, null), null);
 				}

@@ -94,7 +94,7 @@ namespace VirusDefense
             var offsetX = selectedSide == Vector2.right ? _spawnOffset : selectedSide == Vector2.left ? -_spawnOffset : 0 ;
             var offsetY = selectedSide == Vector2.up ? _spawnOffset : selectedSide == Vector2.down ? -_spawnOffset : 0 ;
 
-            var spawnPosition = _camera.ScreenToWorldPoint((Vector3)new Vector2(spawnPositionX, spawnPositionY)) + new Vector3(offsetX, offsetY);
+            var spawnPosition = _camera.ScreenToWorldPoint(new Vector2(spawnPositionX, spawnPositionY)) + new Vector3(offsetX, offsetY);
             
             // Z is set to 0 so enemies share the 2D play plane whatever the camera depth.
             spawnPosition.z = 0;

@@ -64,8 +64,8 @@ namespace Assets.Minigames.Reminder.Scripts
                 {
                     // j runs over rows but sets x; e.g. with 4 rows and a tile width of 1, columns
                     // sit _width/4 apart.
-                    float xPos = _bounds.min.x + spacing.x + _width * j / ((float)_rowsCount / spacing.x);
-                    float yPos = _bounds.min.y + spacing.y + _height * i / ((float)_colsCount / spacing.y);
+                    float xPos = _bounds.min.x + spacing.x + _width * j / (_rowsCount / spacing.x);
+                    float yPos = _bounds.min.y + spacing.y + _height * i / (_colsCount / spacing.y);
                     Tile tile = Instantiate(_tilePrefab, new Vector2(xPos, yPos), Quaternion.identity, _placeholder);
                     int simbolIndex = UnityEngine.Random.Range(0, _simbols.Length);
                     char simbol = _simbols[simbolIndex];
