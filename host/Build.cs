@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -28,14 +29,10 @@ namespace Host
         /// <summary>Sets a serialized field, private ones too, as a scene file would.</summary>
         public static T Set<T>(this T target, string field, object value)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info == null) continue;
-                info.SetValue(target, value);
-                return target;
-            }
-            throw new ArgumentException($"{target.GetType().Name} has no field {field}");
+            FieldInfo info = Utils.Copy.GetAllFields(target.GetType()).FirstOrDefault(f => f.Name == field && !f.IsStatic)
+                ?? throw new ArgumentException($"{target.GetType().Name} has no field {field}");
+            info.SetValue(target, value);
+            return target;
         }
 
         public static UnityEngine.Sprite Blank(float width, float height) =>

@@ -1,5 +1,3 @@
-using Sound;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
